@@ -15,7 +15,7 @@ namespace RegEditTool
         private const string pcstrEraRegValue_New = "2019 05 01";
 
         [STAThread]
-        public static void main()
+        public static void Main()
         {
             if( Interaction.MsgBox
                 ( "新元号に関するレジストリ情報が追加されているか確認します。\r\n" +
