@@ -23,6 +23,7 @@ step() {
   why="no $1 came"; return 1
 }
 has() { grep -q "name=\"$1" $reg/$eras/values.xml; }
+same() { echo "<values>$1</values>" | cmp -s - $reg/$eras/values.xml; }
 
 # run NAME VALUES STEPS CHECK: starts the exe on VALUES (none: no Eras key), takes STEPS, then CHECK.
 run() {
@@ -39,9 +40,9 @@ run() {
 }
 
 run delete "$new$old" "確認:Return 確認:Return 情報:Return" "! has 2019 && has 1989"
-run "delete cancelled" "$new$old" "確認:Return 確認:Escape" "has 2019 && has 1989"
-run "key absent" "" "確認:Return 情報:Return" "[ ! -e $reg/${eras%/*} ]"
-run "value absent" "$old" "確認:Return 情報:Return" "has 1989 && ! has 2019"
-run "cancel at start" "$new" "確認:Escape" "has 2019"
+run "delete cancelled" "$new$old" "確認:Return 確認:Escape" "same \"\$new\$old\""
+run "key absent" "" "確認:Return 情報:Return" "[ ! -e \$reg/\$eras ]"
+run "value absent" "$old" "確認:Return 情報:Return" "same \"\$old\""
+run "cancel at start" "$new" "確認:Escape" "same \"\$new\""
 echo "$passed passed, $failed failed"
 [ $failed = 0 ]
