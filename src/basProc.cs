@@ -58,9 +58,17 @@ namespace RegEditTool
                       "情報"
                     );
                 }
+                else
+                {
+                    regKey.Close();
+                }
             }
             else
             {
+                if( regKey != null )
+                {
+                    regKey.Close();
+                }
                 Interaction.MsgBox
                 ( "新元号に関するレジストリ情報は存在しませんでした。",
                   MsgBoxStyle.Information,
